@@ -78,6 +78,7 @@ namespace ZaltaNor.Controls
 
         public void SetPlotModel()
         {
+            PlotModel?.Axes.Remove(MarkupgramDateTimeAxis);
             var model = new PlotModel();
             model.IsLegendVisible = false;
             model.Axes.Add(MarkupgramDateTimeAxis);

@@ -70,6 +70,7 @@ namespace Hypnogram2Marking
 
                 XmlWriterSettings settings = new XmlWriterSettings();
                 settings.Indent = true;
+                settings.CloseOutput = true;
                 using (XmlWriter writer = XmlWriter.Create(new StreamWriter(fileName), settings))
                 {
                     doc.Save(writer);

@@ -240,6 +240,16 @@ namespace ZaltaNor
                 SetEdfDataRecords();
                 SetEdfRecordsBySignalLabel();
             };
+            // Polysomnogram ends a successful load. A failed one drops what was half loaded, ends
+            // the loading and tells the user.
+            worker.RunWorkerCompleted += (sender, args) =>
+            {
+                if (args.Error == null) return;
+                RequiredSignals = null;
+                _mainWindow.LoadingEnd();
+                MessageBox.Show((string) Application.Current.Resources["LoadingError"], "",
+                    MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            };
             worker.RunWorkerAsync();
         }
 
@@ -394,6 +404,15 @@ namespace ZaltaNor
             {
                 Segmentation();
                 ComputeSymptoms();
+            };
+            // Symptogram ends a successful computation. A failed one ends the loading and tells
+            // the user.
+            worker.RunWorkerCompleted += (sender, args) =>
+            {
+                if (args.Error == null) return;
+                _mainWindow.LoadingEnd();
+                MessageBox.Show((string) Application.Current.Resources["ComputationError"], "",
+                    MessageBoxButton.OK, MessageBoxImage.Exclamation);
             };
 
             worker.RunWorkerAsync();

@@ -100,10 +100,13 @@ namespace ZaltaNor.Controls {
 		}
 
 		/// <summary>
-		/// Every change adds another blank card, and existing cards keep their old labels.
+		/// Every change replaces the blank card with one that uses the new labels, and confirmed
+		/// cards keep their old labels.
 		/// </summary>
 		private static void SignalLabelsChanged(DependencyObject dpo, DependencyPropertyChangedEventArgs e) {
 			var selector = (ComputationSymptomsSelector) dpo;
+			var cards = selector.ComputationSymptomsWrapPanel.Children;
+			if (cards.Count > selector._symptoms.Count) cards.RemoveAt(cards.Count - 1);
 			selector.AddComputationSymptom();
 		}
 

@@ -19,7 +19,7 @@ namespace Hypnogram2Marking
             {
                 // Stage codes run 1 to 5 with deeper sleep at lower numbers; any other value makes
                 // the lookup below throw KeyNotFoundException.
-                Dictionary<int, string> ints = new Dictionary<int, string>()
+                Dictionary<int, string> stageNames = new Dictionary<int, string>()
                 {
                     {1, "NREM3" },
                     {2, "NREM2" },
@@ -40,18 +40,18 @@ namespace Hypnogram2Marking
                     {
                         // Every line must be a bare integer, so a blank line or header stops the
                         // run with a FormatException.
-                        int i = int.Parse(line);
+                        int stageCode = int.Parse(line);
                         var node = doc.CreateElement("mark");
 
                         XmlAttribute name = doc.CreateAttribute("name");
-                        name.Value = ints[i];
+                        name.Value = stageNames[stageCode];
                         if (node.Attributes != null) node.Attributes.Append(name);
 
-                        XmlAttribute startChar = doc.CreateAttribute("start");
+                        XmlAttribute startAttribute = doc.CreateAttribute("start");
                         // Start is the epoch index times 30 seconds, so the third line gets
                         // "00:01:00".
-                        startChar.Value = start.ToString();
-                        if (node.Attributes != null) node.Attributes.Append(startChar);
+                        startAttribute.Value = start.ToString();
+                        if (node.Attributes != null) node.Attributes.Append(startAttribute);
 
                         XmlAttribute duration = doc.CreateAttribute("duration");
                         duration.Value = new TimeSpan(0, 0, 0, 30).ToString();

@@ -7,8 +7,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Markup;
 using System.Windows.Media.Imaging;
-using IBitmap = System.Drawing.Bitmap;
-using IIcon = System.Drawing.Icon;
+using Icon = System.Drawing.Icon;
 
 namespace ZaltaNor.Converters
 {
@@ -43,14 +42,13 @@ namespace ZaltaNor.Converters
         /// </summary>
         public object Convert( object value, Type targetType, object parameter, CultureInfo culture )
         {
-            IIcon icon = value as IIcon;
+            Icon icon = value as Icon;
             if( icon == null )
             {
                 Trace.TraceWarning( "Attempted to convert {0} instead of Icon object in IconToImageSourceConverter", value );
                 return null;
             }
-            ImageSource imageSource = Imaging.CreateBitmapSourceFromHIcon( icon.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions() );
-            return imageSource;
+            return Imaging.CreateBitmapSourceFromHIcon( icon.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions() );
         }
 
         public object ConvertBack( object value, Type targetType, object parameter, CultureInfo culture )
@@ -71,13 +69,12 @@ namespace ZaltaNor.Converters
                     return _instance;
 
                 bool gotLock = false;
-                object syncObj_SingletonLock = InstanceSingletonLock;
 
                 try
                 {
                     // This Monitor.Enter overload sets gotLock only when the lock is really taken,
                     // so finally exits only a lock that is held.
-                    System.Threading.Monitor.Enter( syncObj_SingletonLock, ref gotLock );
+                    System.Threading.Monitor.Enter( InstanceSingletonLock, ref gotLock );
 
                     if( _instance != null )
                         return _instance;
@@ -87,7 +84,7 @@ namespace ZaltaNor.Converters
                 finally
                 {
                     if( gotLock )
-                        System.Threading.Monitor.Exit( syncObj_SingletonLock );
+                        System.Threading.Monitor.Exit( InstanceSingletonLock );
                 }
 
                 return _instance;

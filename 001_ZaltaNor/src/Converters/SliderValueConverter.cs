@@ -5,8 +5,6 @@ using System.Windows.Data;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Markup;
-using IBitmap = System.Drawing.Bitmap;
-using IIcon = System.Drawing.Icon;
 
 namespace ZaltaNor.Converters
 {
@@ -63,11 +61,10 @@ namespace ZaltaNor.Converters
                     return _instance;
 
                 bool gotLock = false;
-                object syncObj_SingletonLock = InstanceSingletonLock;
 
                 try
                 {
-                    System.Threading.Monitor.Enter(syncObj_SingletonLock, ref gotLock);
+                    System.Threading.Monitor.Enter(InstanceSingletonLock, ref gotLock);
 
                     if (_instance != null)
                         return _instance;
@@ -77,7 +74,7 @@ namespace ZaltaNor.Converters
                 finally
                 {
                     if (gotLock)
-                        System.Threading.Monitor.Exit(syncObj_SingletonLock);
+                        System.Threading.Monitor.Exit(InstanceSingletonLock);
                 }
 
                 return _instance;

@@ -327,8 +327,7 @@ namespace ZaltaNor
                 records.Add(edfDataRecord);
             }
 
-            var result = records.ToArray();
-            return result;
+            return records.ToArray();
         }
 
         /// <summary>

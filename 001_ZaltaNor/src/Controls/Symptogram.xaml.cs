@@ -97,7 +97,7 @@ namespace ZaltaNor.Controls
             Segment previousSegment;
             StairStepSeries stairStepSeries;
             int j;
-            bool seriesColor;
+            bool isSeriesColorSet;
             // Index i ties each symptom to its value axis: the axis key and the series YAxisKey
             // are both i as text, so they must be built with the same counter.
             foreach (Symptom symptom in Symptoms)
@@ -115,14 +115,14 @@ namespace ZaltaNor.Controls
                     pm.Series.Add(stairStepSeries);
 
                     j = 0;
-                    seriesColor = false; 
+                    isSeriesColorSet = false; 
                     foreach (Segment segment in symptomValue)
                     {
                         // The series takes the colour of its first segment only; later segments in
                         // the same list do not change it.
-                        if (!seriesColor)
+                        if (!isSeriesColorSet)
                             stairStepSeries.Color = OxyColor.FromArgb(segment.Color.A, segment.Color.R, segment.Color.G, segment.Color.B);
-                        seriesColor = true;
+                        isSeriesColorSet = true;
 
                         // When this group starts exactly where the last group ended, a point at
                         // the old value is added at the join so the step is drawn as a vertical
